@@ -235,7 +235,7 @@ public class MenuManager1 : MonoBehaviour {
 	}
 
 	public void CrossPromotionAd(){
-		
+		AdmobAD ();
 	}
 
 	//quit funtion
