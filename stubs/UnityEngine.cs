@@ -298,10 +298,21 @@ namespace UnityEngine.SceneManagement {
 		}
 
 		/// <summary>
-		/// Runs one frame of the given length: Start where due, Update, then the due Invokes and
-		/// coroutines, then a requested scene load.
+		/// Runs one frame of the given length: a requested scene load, Start where due, Update, then
+		/// the due Invokes and coroutines.
 		/// </summary>
 		public static void Frame (float seconds) {
+			if (toLoad >= 0) {
+				sceneIndex = toLoad;
+				toLoad = -1;
+				objects.Clear ();
+				invokes.Clear ();
+				coroutines.Clear ();
+				building = true;
+				builders [sceneIndex] ();
+				building = false;
+				objects.ToList ().ForEach (Wake);
+			}
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
 			foreach (MonoBehaviour b in Running ().Where (b => !b.started)) {
@@ -321,17 +332,6 @@ namespace UnityEngine.SceneManagement {
 			coroutines = coroutines.Except (steps).ToList ();
 			steps.ForEach (Step);
 			Input.pressed = KeyCode.None;
-			if (toLoad >= 0) {
-				sceneIndex = toLoad;
-				toLoad = -1;
-				objects.Clear ();
-				invokes.Clear ();
-				coroutines.Clear ();
-				building = true;
-				builders [sceneIndex] ();
-				building = false;
-				objects.ToList ().ForEach (Wake);
-			}
 		}
 	}
 }
