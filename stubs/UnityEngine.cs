@@ -18,8 +18,6 @@ namespace UnityEngine {
 			o.destroyed = true;
 			if (o is GameObject g) {
 				g.transform.parent = null;
-			} else if (o is Component c) {
-				c.gameObject.components.Remove (c);
 			}
 		}
 
@@ -263,7 +261,7 @@ namespace UnityEngine.SceneManagement {
 	/// </summary>
 	public static class SceneManager {
 		public static readonly Dictionary<int, Action> builders = new Dictionary<int, Action> ();
-		public static List<GameObject> objects = new List<GameObject> ();
+		public static readonly List<GameObject> objects = new List<GameObject> ();
 		public static int sceneIndex = -1;
 		internal static List<Tuple<float, MonoBehaviour, string>> invokes = new List<Tuple<float, MonoBehaviour, string>> ();
 		static List<Tuple<float, IEnumerator>> coroutines = new List<Tuple<float, IEnumerator>> ();
