@@ -241,10 +241,11 @@ namespace UnityEngine {
 				Vector3 o = origin - s.transform.position;
 				float b = Vector3.Dot (o, d);
 				float disc = b * b - Vector3.Dot (o, o) + s.radius * s.radius;
-				float t = disc < 0 ? -1 : -b - (float)Math.Sqrt (disc);
-				if (t < 0 && disc >= 0) {
-					t = -b + (float)Math.Sqrt (disc);
+				if (disc < 0) {
+					continue;
 				}
+				float root = (float)Math.Sqrt (disc);
+				float t = -b - root >= 0 ? -b - root : -b + root;
 				if (t >= 0 && t <= nearest) {
 					nearest = t;
 					hit.collider = s;
