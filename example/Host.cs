@@ -266,8 +266,8 @@ public static class Host {
 			jet.AddComponent<AudioSource> ();
 			jet.AddComponent<boundary> ().rayDistance = 500;
 		}
-		// Level i holds i + 1 enemies; the first is straight ahead of the spawn point, with its
-		// radar marker on layer 9.
+		// Level i holds i + 1 enemies, each with its radar marker on layer 9; the first is straight
+		// ahead of the spawn point.
 		game.levels = new GameObject[10];
 		game.spawnPoints = new GameObject[10];
 		for (int i = 0; i < 10; i++) {
@@ -278,12 +278,12 @@ public static class Host {
 				GameObject enemy = Make ("Enemy" + j, game.levels [i]);
 				enemy.tag = "Enemy";
 				enemy.transform.position = spawn.transform.position + new Vector3 (j * 100, 0, 200);
+				GameObject marker = Make ("Marker", enemy);
+				marker.layer = 9;
+				marker.transform.position = enemy.transform.position;
+				marker.AddComponent<SphereCollider> ().radius = 10;
+				marker.AddComponent<SpriteRenderer> ().enabled = false;
 			}
-			GameObject marker = Make ("Marker", game.levels [i].transform.GetChild (0).gameObject);
-			marker.layer = 9;
-			marker.transform.position = game.levels [i].transform.GetChild (0).position;
-			marker.AddComponent<SphereCollider> ().radius = 10;
-			marker.AddComponent<SpriteRenderer> ().enabled = false;
 		}
 
 		game.pausePanel = Make ("PausePanel", canvas, false);

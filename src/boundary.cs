@@ -23,7 +23,7 @@ public class boundary : MonoBehaviour {
 				if(hit.collider.gameObject != previous)
 				{
 					previous.GetComponent<SpriteRenderer>().enabled  = false;
-					previous = null;
+					previous = current;
 				}
 			}
 		}

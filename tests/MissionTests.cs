@@ -114,5 +114,14 @@ public class MissionTests : GameTest {
 		Assert.Contains ("Marker: sprite shown", Do ("wait 1"));
 		GameObject.Find ("Jet0").transform.position += new Vector3 (50, 0, 0);
 		Assert.DoesNotContain ("Marker", Do ("wait 0.1"));
+
+		// Across three markers in consecutive frames, and back to the first, only the one ahead stays shown.
+		Mission (2);
+		Do ("wait 1");
+		Transform jet = GameObject.Find ("Jet0").transform;
+		foreach (int x in new[] { 100, 200, 0 }) {
+			jet.position = new Vector3 (2000 + x, 100, 0);
+			Assert.Equal (2, Do ("wait 0.02").Split ("sprite shown").Length);
+		}
 	}
 }
