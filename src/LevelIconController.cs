@@ -4,17 +4,17 @@ using UnityEngine.UI;
 public class LevelIconController : MonoBehaviour {
 
 	public int level ;
-	private int n;
+	private int levelsCompleted;
 	
 	void Start () {
 		// This is read once, so the icons do not react to progress saved while this scene is open.
-		n= PlayerPrefs.GetInt("JetsLevelCompleted",0);
+		levelsCompleted= PlayerPrefs.GetInt("JetsLevelCompleted",0);
 	}
 	
 	void Update () {
 
 		// Level 0 is always open, because progress defaults to 0.
-		if (level <= n) {
+		if (level <= levelsCompleted) {
 			GetComponent<Button> ().enabled = true;
 			if (transform.childCount > 0) {
 				transform.GetChild (0).gameObject.SetActive (false);
