@@ -26,7 +26,7 @@ public class GameController : MonoBehaviour {
 	public GameObject tiltControls;
 
 	private DamageManager Player;
-	private PlayerController  plyrController;
+	private PlayerController  playerController;
 
 	private bool playerDeadOnce;
 	private bool levelCompleteOnce;
@@ -157,17 +157,17 @@ public class GameController : MonoBehaviour {
 	/// only returns active objects.
 	/// </summary>
 	void Start () {
-		plyrController = FindObjectOfType<PlayerController> ();
-		Player = plyrController.GetComponent<DamageManager>();
+		playerController = FindObjectOfType<PlayerController> ();
+		Player = playerController.GetComponent<DamageManager>();
 		// The HP at start is taken as the maximum, so the slider spans 0 to that value.
 		playerMaxHp = Player.HP;
 		hp.maxValue = playerMaxHp;
 		if (PlayerPrefs.GetString ("controls", "tilt") == "tilt") {
-			plyrController.Acceleration = true;
+			playerController.Acceleration = true;
 			tiltControls.SetActive (true);
 			joyStickControls.SetActive (false);
 		} else {
-			plyrController.Acceleration = false;
+			playerController.Acceleration = false;
 			joyStickControls.SetActive (true);
 			tiltControls.SetActive (false);
 		}
@@ -283,7 +283,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	public void Collaborate(GameObject button){
-		plyrController.calibrateAccelerometer();
+		playerController.calibrateAccelerometer();
 		Time.timeScale = 1;
 		button.SetActive (false);
 		AudioListener.volume = 1;
