@@ -279,7 +279,7 @@ public class MenuManager1 : MonoBehaviour {
 			var options = new ShowOptions { resultCallback = HandleShowResult };
 			Advertisement.Show("rewardedVideo", options);
 		}else {
-			StartCoroutine (NotAvailAbleText ());
+			StartCoroutine (NotAvailableText ());
 		}
 	}
 
@@ -323,7 +323,7 @@ public class MenuManager1 : MonoBehaviour {
 	}
 
 	//not available text animation
-	IEnumerator NotAvailAbleText(){
+	IEnumerator NotAvailableText(){
 		notAvailableTxt.SetActive (true);
 		yield return new WaitForSeconds (1);
 		notAvailableTxt.SetActive (false);
