@@ -69,7 +69,7 @@ public class MenuManager1 : MonoBehaviour {
 		// Children with one-character names are jet pages. Their child index is used as the guns
 		// index, so they must come first and in the same order as guns.
 		for (int i = 0; i < weaponsPanel.transform.childCount; i++) {
-			if (weaponsPanel.transform.GetChild (i).name.ToCharArray ().Length == 1 && weaponsPanel.transform.GetChild (i).gameObject.activeSelf) {
+			if (weaponsPanel.transform.GetChild (i).name.Length == 1 && weaponsPanel.transform.GetChild (i).gameObject.activeSelf) {
 				guns [i].SetActive (true);
 			}
 		} 
@@ -169,7 +169,7 @@ public class MenuManager1 : MonoBehaviour {
 		thisPanel.SetActive (true);
 		if (thisPanel.transform.name == "Weapons") {
 			for (int i = 0; i < weaponsPanel.transform.childCount; i++) {
-				if (weaponsPanel.transform.GetChild (i).name.ToCharArray ().Length == 1 && weaponsPanel.transform.GetChild (i).gameObject.activeSelf) {
+				if (weaponsPanel.transform.GetChild (i).name.Length == 1 && weaponsPanel.transform.GetChild (i).gameObject.activeSelf) {
 					guns [i].SetActive (true);
 				}
 			} 
